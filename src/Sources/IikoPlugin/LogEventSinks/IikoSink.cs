@@ -1,0 +1,50 @@
+namespace Plugin.LogEventSinks
+{
+    using System;
+    using Resto.Front.Api;
+    using Serilog.Core;
+    using Serilog.Events;
+
+
+    #region Public Classes
+
+    public class IikoSink : ILogEventSink
+    {
+        private readonly IFormatProvider _formatProvider;
+
+        public IikoSink(IFormatProvider formatProvider)
+        {
+            _formatProvider = formatProvider;
+        }
+
+        #region Public Methods and Operators
+
+        public void Emit(LogEvent logEvent)
+        {
+            var buf = logEvent.RenderMessage(_formatProvider);
+            if (logEvent.Level == LogEventLevel.Error && logEvent.Exception != null)
+            {
+                PluginContext.Log.Error(buf, logEvent.Exception);
+                return;
+            }
+
+            if (logEvent.Level == LogEventLevel.Error)
+            {
+                PluginContext.Log.Error(buf);
+                return;
+            }
+
+            if (logEvent.Level == LogEventLevel.Information)
+            {
+                PluginContext.Log.Info(buf);
+                return;
+            }
+
+            PluginContext.Log.Warn(buf);
+        }
+
+        #endregion
+    }
+
+    #endregion
+}
