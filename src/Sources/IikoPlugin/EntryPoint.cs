@@ -61,9 +61,9 @@ namespace Plugin
             {
                 // ignored
             }
-            catch (Exception excpt)
+            catch (Exception exception)
             {
-                PluginContext.Log.Error(excpt.Message, excpt);
+                PluginContext.Log.Error(exception.Message, exception);
             }
 
             while (this.subscriptions.Any())
