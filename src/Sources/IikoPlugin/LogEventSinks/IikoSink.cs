@@ -21,26 +21,26 @@ namespace Plugin.LogEventSinks
 
         public void Emit(LogEvent logEvent)
         {
-            var buf = logEvent.RenderMessage(_formatProvider);
+            var message = logEvent.RenderMessage(_formatProvider);
             if (logEvent.Level == LogEventLevel.Error && logEvent.Exception != null)
             {
-                PluginContext.Log.Error(buf, logEvent.Exception);
+                PluginContext.Log.Error(message, logEvent.Exception);
                 return;
             }
 
             if (logEvent.Level == LogEventLevel.Error)
             {
-                PluginContext.Log.Error(buf);
+                PluginContext.Log.Error(message);
                 return;
             }
 
             if (logEvent.Level == LogEventLevel.Information)
             {
-                PluginContext.Log.Info(buf);
+                PluginContext.Log.Info(message);
                 return;
             }
 
-            PluginContext.Log.Warn(buf);
+            PluginContext.Log.Warn(message);
         }
 
         #endregion
